@@ -1,0 +1,6 @@
+namespace Norterio.RushHour
+{
+    using System.Windows.Forms;
+
+    using Norterio.Common.UI.Forms;
+}
