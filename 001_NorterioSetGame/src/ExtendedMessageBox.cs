@@ -12,8 +12,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using Norterio.SetGame.Objects;
 using Norterio.Common.CustomControls;
+using Norterio.Common.Drawing.Helpers;
 using Norterio.Common.Localization;
 using Norterio.Hangman;
 
@@ -60,7 +62,7 @@ namespace Norterio.SetGame
 		private string currentText;
 		private int currentFirstLine;
 		/// <summary>
-		/// Wrapped lines from UIHelper.GetLines, each ending in a space; it is null until the first
+		/// Wrapped lines from TextHelper.GetLines, each ending in a space; it is null until the first
 		/// OnPaint fills it.
 		/// </summary>
 		private List<string> lines;
@@ -319,12 +321,12 @@ namespace Norterio.SetGame
 
 			if (!string.IsNullOrEmpty(MessageTitle))
 			{
-				UIHelper.DrawText(MessageTitle, gxBuffer, 10, titleFont, Width);
+				TextHelper.DrawText(MessageTitle, gxBuffer, 10, titleFont, Width);
 			}
 
 			// A null title measures as zero height, so the text box then starts at y 20.
 			Size titleSize = MessageTitle != null ?
-				UIHelper.MeasureStringEx(gxBuffer, MessageTitle, titleFont, new Rectangle(0, 10, Width, Height - 10)) :
+				TextHelper.MeasureStringEx(gxBuffer, MessageTitle, titleFont, new Rectangle(0, 10, Width, Height - 10)) :
 				new Size(0, 0);
 
 			// The text box runs from 20 px below the title to 10 px above the buttons, with 10 px
@@ -332,10 +334,10 @@ namespace Norterio.SetGame
 			// high.
 			textRectangle = new Rectangle(10, titleSize.Height + 20, Width - 20, buttonsTop - titleSize.Height - 30);
 
-			Size txtSize = UIHelper.MeasureStringEx(gxBuffer, MessageText, messageFont, textRectangle);
+			Size txtSize = TextHelper.MeasureStringEx(gxBuffer, MessageText, messageFont, textRectangle);
 			// Lines is recomputed on every paint from the current box, so CurrentFirstLine always
 			// indexes the latest wrapping.
-			lines = UIHelper.GetLines(MessageText, gxBuffer, messageFont, textRectangle.Size);
+			lines = TextHelper.GetLines(MessageText, gxBuffer, messageFont, textRectangle.Size);
 
 			// Text taller than its box is drawn from CurrentFirstLine inside the box and turns
 			// paging on. Shorter text is drawn in rect at the offset chosen above.
@@ -404,6 +406,7 @@ namespace Norterio.SetGame
 			this.AutoScroll = true;
 			this.BackColor = System.Drawing.Color.Black;
 			this.ClientSize = new System.Drawing.Size(240, 320);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.Location = new System.Drawing.Point(0, 0);
 			this.Name = "ExtendedMessageBox";
 			this.Text = "Message";

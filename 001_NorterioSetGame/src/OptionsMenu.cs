@@ -8,11 +8,13 @@
  */
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Reflection;
 using Norterio.Common.Localization;
 using Norterio.Common.CustomControls;
+using Norterio.Common.Drawing.Helpers;
 using Norterio.SetGame.Objects;
 using Norterio.Hangman;
 
@@ -317,9 +319,9 @@ namespace Norterio.SetGame
         {
             gxBuffer.Clear(BackColor);
 
-            UIHelper.DrawText(ResourceManager.Instance.GetString("languageTitleOption"), gxBuffer, ButtonGridPosition[2].X, ButtonGridPosition[2].Y, wordFont);
+            TextHelper.DrawText(ResourceManager.Instance.GetString("languageTitleOption"), gxBuffer, ButtonGridPosition[2].X, ButtonGridPosition[2].Y, wordFont);
 
-            UIHelper.DrawText(ResourceManager.Instance.GetString("optionsTitle"), gxBuffer, ButtonGridPosition[0].Y, titleFont, Width);
+            TextHelper.DrawText(ResourceManager.Instance.GetString("optionsTitle"), gxBuffer, ButtonGridPosition[0].Y, titleFont, Width);
 
             //Draw all buttons
             PaintAllButton(); 

@@ -9,6 +9,7 @@
  */
 using System;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
@@ -118,14 +119,14 @@ namespace Norterio.SetGame
 		}
 
 		/// <summary>
-		/// Settings path is the directory of the assembly's code base joined with "/" and the fixed
+		/// Settings path is the directory of the assembly's file joined with "/" and the fixed
 		/// file name.
 		/// </summary>
 		public string SettingsFileName
 		{
 			get
 			{
-                return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "/" + settingsFileName;
+                return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/" + settingsFileName;
 			}
 		}
 
@@ -133,7 +134,7 @@ namespace Norterio.SetGame
 		{
 			get
 			{
-                return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "/" + gameFileName;
+                return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/" + gameFileName;
 			}
 		}
 		#endregion
@@ -649,7 +650,7 @@ namespace Norterio.SetGame
 		{
 			if (selectedSet.Count == 3)
 			{
-				if (GameManager.TryMakeTurn(selectedSet) == TurnResult.Open)
+				if (GameManager.TryMakeTurn(selectedSet) == TurnResult.Success)
 				{
                     ShowMessage(ResourceManager.Instance.GetString("right"));
 					GetNewCards();
@@ -737,13 +738,36 @@ namespace Norterio.SetGame
 			}
 		}
 
+		/// <summary>
+		/// Restores the game saved at GameFileName and builds its card buttons; false when there is
+		/// no file or it cannot be read.
+		/// </summary>
 		private bool loadSavedGame()
 		{
+			try
+			{
+				if (File.Exists(GameFileName))
+				{
+					GameManager.LoadGame(GameFileName);
+					CreateCards();
+					return true;
+				}
+			}
+			catch
+			{
+			}
 			return false;
 		}
 
 		private void saveGame()
 		{
+			try
+			{
+				GameManager.SaveGame(GameFileName);
+			}
+			catch
+			{
+			}
 		}
 		#endregion
         #region Designer support methods
@@ -776,6 +800,7 @@ namespace Norterio.SetGame
             this.AutoScroll = true;
             this.BackColor = System.Drawing.Color.Black;
             this.ClientSize = new System.Drawing.Size(240, 320);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);
             this.Name = "SetGameForm";
             this.Text = "Norterio Set Game";

@@ -4,6 +4,7 @@
  * a single factor chosen from the target's shape, then truncate the results to whole pixels.
  */
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 
@@ -110,6 +111,45 @@ namespace Norterio.Common.Drawing
             // Only the top-left pixel is sampled, so this matches the background only when that
             // corner shows it.
             return image.GetPixel(0, 0);
+        }
+
+        /// <summary>
+        /// Fills the rectangle with a vertical gradient from the colour lightened by
+        /// gradientFillOffset at the top down to the colour itself, both at the given alpha.
+        /// </summary>
+        public static void PaintGradientBackground(Color color, Graphics graphics, Rectangle rectangle, int alpha, int gradientFillOffset)
+        {
+            if (rectangle.Width <= 0 || rectangle.Height <= 0)
+                return;
+            Color top = Color.FromArgb(alpha, System.Math.Min(255, color.R + gradientFillOffset),
+                System.Math.Min(255, color.G + gradientFillOffset), System.Math.Min(255, color.B + gradientFillOffset));
+            using (Brush brush = new LinearGradientBrush(rectangle, top, Color.FromArgb(alpha, color), LinearGradientMode.Vertical))
+            {
+                graphics.FillRectangle(brush, rectangle);
+            }
+        }
+
+        /// <summary>
+        /// The upper half of the rectangle, inset by offset on the top, left and right.
+        /// </summary>
+        public static Rectangle GetUpperRectangleHalfHeight(Rectangle rectangle, int offset)
+        {
+            return new Rectangle(rectangle.Left + offset, rectangle.Top + offset,
+                rectangle.Width - 2 * offset, rectangle.Height / 2 - offset);
+        }
+
+        public static Rectangle GetLowerRectangleHalfHeight(Rectangle rectangle)
+        {
+            return new Rectangle(rectangle.Left, rectangle.Top + rectangle.Height / 2,
+                rectangle.Width, rectangle.Height - rectangle.Height / 2);
+        }
+
+        public static void DrawCenteredText(Color color, string text, Font font, Rectangle rectangle, Graphics graphics)
+        {
+            using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+            {
+                graphics.DrawString(text, font, Caches.Brushes.GetBrush(color), rectangle, format);
+            }
         }
 
     } //class DrawingHelper

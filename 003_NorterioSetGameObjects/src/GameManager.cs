@@ -120,6 +120,7 @@ namespace Norterio.SetGame.Objects
         /// <summary>
         /// Все карты в идеальном порядке. Usage: Для инициализации карт пользователя. 
         /// </summary>
+        [XmlIgnore]
         public CardCollection AllCards { get; private set; }
         public CardCollection CurrentCards { get; private set; }
         public CardCollection OpenedCards { get; private set; }

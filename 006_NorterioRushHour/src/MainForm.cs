@@ -13,7 +13,6 @@ using System.Xml.Serialization;
 using Norterio.Common.UI.Forms;
 using Norterio.Common.UI.Controls;
 using Norterio.Common.Localization;
-using Norterio.Common.NET2;
 
 namespace Norterio.RushHour
 {
@@ -315,7 +314,7 @@ namespace Norterio.RushHour
             get
             {
                 // The saved game lives in the directory of the executing assembly.
-                return System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "/" + gameFileName;            
+                return System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "/" + gameFileName;            
             }
         }
         /// <summary>

@@ -1,7 +1,6 @@
 using Norterio.RushHour.Objects;
 using Norterio.Common.UI.Forms;
 using Norterio.Common.UI.Controls;
-using Norterio.Common.NET2;
 using Norterio.Common.Localization;
 using System.Windows.Forms;
 using System;

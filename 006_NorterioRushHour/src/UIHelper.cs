@@ -105,7 +105,7 @@ namespace Norterio.RushHour
             get
             {
                 // The settings file sits in the same folder as the executing assembly.
-                return Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "/" + settingsFileName;
+                return Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "/" + settingsFileName;
             }
         }
     }

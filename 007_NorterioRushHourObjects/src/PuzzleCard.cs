@@ -87,6 +87,7 @@ namespace Norterio.RushHour.Objects
         /// Kept public so a handler list can be reached and raised directly; the RedCarExit event
         /// adds to and removes from this same field.
         /// </summary>
+        [XmlIgnore]
         public EventHandler RedCarExitDelegate;
 
         public event EventHandler VehicleMoved

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Norterio.SetGame.Objects;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace Norterio.SetGame.Controls
 {

@@ -6,8 +6,9 @@ using Norterio.Common.CustomControls.Controls;
 using System.Windows.Forms;
 using System.Drawing;
 using Norterio.Common.Drawing;
+using Norterio.Common.Drawing.Helpers;
+using Caches = Norterio.Common.Drawing.Caches;
 using Norterio.RushHour.Objects;
-using Norterio.Common.UI;
 using System.Reflection;
 using Norterio.Common.UI.Controls;
 

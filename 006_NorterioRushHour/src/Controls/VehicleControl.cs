@@ -6,6 +6,8 @@ using Norterio.RushHour.Objects;
 using System.Drawing.Imaging;
 using Norterio.Common.Drawing.Helpers;
 using Norterio.Common.Drawing.Caches;
+using Norterio.Common.Drawing;
+using Pens = Norterio.Common.Drawing.Caches.Pens;
 
 namespace Norterio.RushHour.Controls
 {

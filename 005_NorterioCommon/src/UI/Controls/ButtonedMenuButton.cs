@@ -1,4 +1,3 @@
-using Norterio.Common.Mobile.Resources;
 using Norterio.Common.Drawing;
 using Norterio.Common.CustomControls.Controls;
 using Norterio.Common.Drawing.Caches;

@@ -1,14 +1,12 @@
 using System;
 using System.Windows.Forms;
 
-using Norterio.Common.Workspace;
 using Norterio.Common.UI.Helpers;
 using Norterio.Common.UI.Controls;
 using Norterio.Common.Drawing;
 using Norterio.Common.Drawing.Helpers;
 using Norterio.Common.Drawing.Caches;
 using System.Drawing;
-using Norterio.Common.Threading;
 using Norterio.Common.CustomControls.Controls;
 
 namespace Norterio.Common.UI.Forms
