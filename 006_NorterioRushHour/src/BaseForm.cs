@@ -38,10 +38,13 @@ namespace Norterio.RushHour {
         public BaseForm() {
             InitializeComponent();
             // The splash runs its own message loop on a separate thread, so it stays responsive
-            // while this constructor sizes controls. Input stays disabled until CloseSplash.
+            // while this constructor sizes controls. The form shows only after Load, which ends
+            // with CloseSplash; disabling it meanwhile left its views without input under Mono.
             var t = new Thread(new ThreadStart(StartSplash));
             t.Start();
-            Enabled = false;
+            // Load closes the splash through Invoke, so its window has to exist by then.
+            while (splash == null || !splash.IsHandleCreated)
+                Thread.Sleep(10);
 
             btnWidth = SizeHelper.GetSimpleButtonWidth(this);
             btnHeight = SizeHelper.GetSimpleButtonHeight(this);
@@ -125,7 +128,7 @@ namespace Norterio.RushHour {
             // 
             // BaseForm
             // 
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(240, 320);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);

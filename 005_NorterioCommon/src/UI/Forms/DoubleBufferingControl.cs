@@ -125,8 +125,8 @@ namespace Norterio.Common.UI.Forms
 		}
 
 		/// <summary>
-		/// The screen receives args.Image directly, while the local bitmap built here is not what
-		/// gets drawn.
+		/// Lays the drawn image over the background colour in a local bitmap and copies that to
+		/// the screen, blended with Alpha when the control is not opaque.
 		/// </summary>
 		protected virtual void DoubleBufferDrawImplementation(PaintEventArgs e, ImageBasedPaintEventArgs args)
 		{
@@ -147,9 +147,9 @@ namespace Norterio.Common.UI.Forms
 
 				//Draw double-buffered image
 				if(this.IsOpaque)
-					e.Graphics.DrawImage(args.Image, 0, 0);
+					e.Graphics.DrawImage(bmp, 0, 0);
 				else
-					e.Graphics.DrawAlpha((Bitmap)args.Image, Alpha, 0, 0);
+					e.Graphics.DrawAlpha(bmp, Alpha, 0, 0);
 
 				graphics.Dispose();
 			}

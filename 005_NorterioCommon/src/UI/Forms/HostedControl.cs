@@ -230,6 +230,16 @@ namespace Norterio.Common.UI.Forms
 			this.controlsInitialized = true;
 		}
 
+		/// <summary>
+		/// The host adds a view before it calls InitializeControls, and adding it already paints:
+		/// nothing is drawn until the view's controls exist.
+		/// </summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			if (this.controlsInitialized)
+				base.OnPaint(e);
+		}
+
 		#endregion
 
 		#region Generic Public Properties
