@@ -47,18 +47,20 @@ namespace Norterio.Common.UI.Forms
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if( disposing )
+			{
+				if(components != null)
+					components.Dispose();
+			}
+			// The base call takes the control off its parent, which refreshes it through the
+			// buffer, so the buffer goes last.
+			base.Dispose( disposing );
 			// Setting the field to null makes a second Dispose call skip the bitmap.
 			if( disposing && this.bufferBitmap != null)
 			{
 				this.bufferBitmap.Dispose();
 				this.bufferBitmap = null;
 			}
-			if( disposing )
-			{
-				if(components != null)
-					components.Dispose();
-			}
-			base.Dispose( disposing );
 		}
 
 		#endregion
