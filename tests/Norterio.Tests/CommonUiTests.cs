@@ -67,11 +67,10 @@ namespace Norterio.Tests
             Assert.Equal(2, bottom.ChildResults.Count);
 
             bottom.Dock = DockStyle.None;
-            bottom.Anchor = AnchorStyles.None;
+            host.SuspendLayout();
             bottom.AnimateTop(40, 100, true);
-            // Mono's layout centres an unanchored view again when its anchor is restored, which
-            // can round its place by a pixel.
-            Assert.InRange(bottom.Top, 39, 41);
+            Assert.Equal(40, bottom.Top);
+            host.ResumeLayout(false);
 
             bottom.Close();
             Application.DoEvents();
