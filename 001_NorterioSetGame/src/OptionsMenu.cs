@@ -95,7 +95,7 @@ namespace Norterio.SetGame
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             this.BackColor = System.Drawing.Color.Black;
-            this.ClientSize = new System.Drawing.Size(480, 640);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Location = new System.Drawing.Point(0, 0);
             this.Name = "OptionsMenu";
