@@ -18,7 +18,11 @@ namespace Norterio.RushHour.Objects
 
         private EventHandler languageChanged;
 
-        private SelectedLanguage selectedLanguage;
+        /// <summary>
+        /// Starts as English, the language of the resource manager's starting culture, so that
+        /// choosing Russian (the enum's zero) counts as a change.
+        /// </summary>
+        private SelectedLanguage selectedLanguage = SelectedLanguage.English;
 
         private bool enableSounds;
 

@@ -179,6 +179,21 @@ namespace Norterio.Tests
         }
 
         [Fact]
+        public void ChoosingALanguageSwitchesTheCultureOnceAndTellsListeners()
+        {
+            var options = new Options();
+            int raised = 0;
+            options.LanguageChanged += (s, e) => raised++;
+            ResourceManager.Instance.Culture = CultureInfo.InvariantCulture;
+            options.SelectedLanguage = SelectedLanguage.Russian;
+            Assert.Equal("ru", ResourceManager.Instance.Culture.Name);
+            options.SelectedLanguage = SelectedLanguage.Russian;
+            Assert.Equal(1, raised);
+            options.SelectedLanguage = SelectedLanguage.English;
+            Assert.Equal("en", ResourceManager.Instance.Culture.Name);
+        }
+
+        [Fact]
         public void GameManagerCountsMovesSolvedPuzzlesAndSavesItsState()
         {
             var gm = GameManager.Instance;
