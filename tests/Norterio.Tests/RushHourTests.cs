@@ -18,8 +18,6 @@ namespace Norterio.Tests
     {
         static GameManager Game { get { return GameManager.Instance; } }
 
-        static string GameFile(MainForm main) { return main.GameFileName; }
-
         static MainForm Start()
         {
             ResourceManager.Instance.CallingAssembly = typeof(MainForm).Assembly;
@@ -95,6 +93,14 @@ namespace Norterio.Tests
             var menu = (MenuForm)Top(Host(main));
             menu.Refresh();
             return menu;
+        }
+
+        /// <summary>
+        /// Clicks the return button of a menu's squared buttons panel.
+        /// </summary>
+        static void Return(MenuForm menu)
+        {
+            Click(menu.Controls.OfType<SquaredButtonsPanel>().Single().Items[0]);
         }
 
         static void ClickItem(Control view, string tag)
@@ -190,9 +196,7 @@ namespace Norterio.Tests
             Assert.Equal(second, Game.CurrentLevelNumber);
             Assert.Same(main, Top(Host(main)));
 
-            menu = OpenMenu(main);
-            var panel = menu.Controls.OfType<SquaredButtonsPanel>().Single();
-            Click(panel.Items[0]);
+            Return(OpenMenu(main));
             Assert.Same(main, Top(Host(main)));
             Close(main, DialogResult.No);
         }
@@ -225,7 +229,7 @@ namespace Norterio.Tests
             Assert.Single(((ExtendedListControl)Ui.Get(scores, "listControl")).Items);
             Click((Control)Ui.Get(scores, "closeButton"));
             Assert.Same(menu, Top(Host(main)));
-            Click(menu.Controls.OfType<SquaredButtonsPanel>().Single().Items[0]);
+            Return(menu);
             Close(main, DialogResult.No);
         }
 
@@ -256,7 +260,7 @@ namespace Norterio.Tests
             Assert.False(saved.EnableSounds);
             Game.Options.SelectedLanguage = SelectedLanguage.English;
             Game.Options.EnableSounds = true;
-            Click(menu.Controls.OfType<SquaredButtonsPanel>().Single().Items[0]);
+            Return(menu);
             Close(main, DialogResult.No);
         }
 
@@ -280,7 +284,7 @@ namespace Norterio.Tests
             Assert.Equal(ResourceManager.Instance.GetString("aboutTitle"), box.MessageTitle);
             Click((Control)Ui.Get(box, "buttonOk"));
             Assert.Same(menu, Top(Host(main)));
-            Click(menu.Controls.OfType<SquaredButtonsPanel>().Single().Items[0]);
+            Return(menu);
             Close(main, DialogResult.No);
         }
 
@@ -293,13 +297,13 @@ namespace Norterio.Tests
             Close(main, DialogResult.Cancel);
             Assert.Same(main, Top(Host(main)));
             Close(main, DialogResult.No);
-            Assert.False(File.Exists(GameFile(main)));
+            Assert.False(File.Exists(main.GameFileName));
 
             main = Start();
             Game.LoadPuzzle("3");
             main.UpdateBoardWithPuzzle();
             Close(main, DialogResult.Yes);
-            Assert.True(File.Exists(GameFile(main)));
+            Assert.True(File.Exists(main.GameFileName));
 
             Game.NewGame();
             BaseForm again = HostFactory.GetHostForm<BaseForm>();
