@@ -80,7 +80,13 @@ namespace Norterio.Tests
             Click((Control)Ui.Get(main, "exitButton"));
             HostForm host = Host(main);
             var box = (ExtendedMessageBox)Top(host);
-            Click((Control)Ui.Get(box, answer == DialogResult.Yes ? "buttonYes" : answer == DialogResult.No ? "buttonNo" : "buttonCancel"));
+            var button = (Control)Ui.Get(box, answer == DialogResult.Yes ? "buttonYes" : answer == DialogResult.No ? "buttonNo" : "buttonCancel");
+            using (var painted = new Bitmap(button.Width, button.Height))
+            {
+                button.DrawToBitmap(painted, new Rectangle(Point.Empty, button.Size));
+                Assert.True(painted.GetPixel(0, button.Height / 2).GetBrightness() > 0.5f, "the button's white frame is drawn");
+            }
+            Click(button);
             if (answer == DialogResult.Cancel)
                 return;
             Assert.Empty((Stack<HostedControl>)Ui.Get(host, "hostedControls"));

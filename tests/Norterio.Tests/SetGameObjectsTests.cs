@@ -93,7 +93,7 @@ namespace Norterio.Tests
         }
 
         [Fact]
-        public void OptionsAndGamesSurviveASaveAndLoad()
+        public void OptionsSurviveASaveAndLoad()
         {
             string file = Path.GetTempFileName();
             var options = new Options { EnableSounds = true, BackGround = "b.jpg" };
@@ -102,18 +102,6 @@ namespace Norterio.Tests
             loaded.Load(file);
             Assert.True(loaded.EnableSounds);
             Assert.Equal("b.jpg", loaded.BackGround);
-
-            var gm = new GameManager();
-            gm.NewGame();
-            gm.TryMakeTurn(FindTriple(gm, true) ?? gm.GetAvailableSet() ?? new Set());
-            gm.SaveGame(file);
-            var other = new GameManager();
-            other.NewGame();
-            other.LoadGame(file);
-            Assert.Equal(gm.OpenedCards.Select(c => c.Key), other.OpenedCards.Select(c => c.Key));
-            Assert.Equal(gm.CurrentCards.Count, other.CurrentCards.Count);
-            Assert.Equal(gm.OpenSets.Count, other.OpenSets.Count);
-            Assert.Equal(81, other.AllCards.Count);
             File.Delete(file);
         }
     }

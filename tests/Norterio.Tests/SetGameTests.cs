@@ -57,14 +57,21 @@ namespace Norterio.Tests
             {
                 Assert.Equal(12, Buttons(form).Length);
                 Assert.Equal(81, Game.CurrentCards.Count + Game.OpenedCards.Count);
+                while (Game.GetAvailableSet() == null)
+                    Game.AddCards();
+                Assert.Equal(TurnResult.Success, Game.TryMakeTurn(Game.GetAvailableSet()));
                 Game.SaveGame(GameFile);
             }
             var saved = Game.OpenedCards.Select(c => c.Key).ToList();
+            Set taken = Game.OpenSets.Single();
+            int left = Game.CurrentCards.Count;
             Game.NewGame();
             using (SetGameForm form = Start(false))
             {
                 Assert.Equal(saved, Game.OpenedCards.Select(c => c.Key));
-                Assert.Equal(12, Buttons(form).Length);
+                Assert.Equal(taken, Game.OpenSets.Single());
+                Assert.Equal(left, Game.CurrentCards.Count);
+                Assert.Equal(saved.Count, Buttons(form).Length);
             }
         }
 

@@ -9,6 +9,7 @@ using Norterio.Common.Drawing;
 using Norterio.Common.Drawing.Helpers;
 using Caches = Norterio.Common.Drawing.Caches;
 using Norterio.RushHour.Objects;
+using Norterio.Common.UI;
 using System.Reflection;
 using Norterio.Common.UI.Controls;
 

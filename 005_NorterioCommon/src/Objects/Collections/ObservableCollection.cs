@@ -30,8 +30,7 @@ namespace Norterio.Common.Objects.Collections
     }
 
     /// <summary>
-    /// A list that reports every item added (Add) and removed (Remove); clearing it reports each
-    /// item it held.
+    /// A list that reports every item added (Add) and removed (Remove).
     /// </summary>
     public class ObservableCollection<T> : Collection<T>
     {
@@ -48,12 +47,6 @@ namespace Norterio.Common.Objects.Collections
             T item = this[index];
             base.RemoveItem(index);
             OnCollectionChanged(NotifyCollectionChangedAction.Remove, item);
-        }
-
-        protected override void ClearItems()
-        {
-            while (Count > 0)
-                RemoveItem(Count - 1);
         }
 
         private void OnCollectionChanged(NotifyCollectionChangedAction action, T item)

@@ -18,7 +18,7 @@ namespace Norterio.Common.UI.Controls
 		private Image imagePressed;
 		private Image imageSelected;
 		private Image image;
-		private Norterio.Common.Drawing.Margin imageMargins;
+		private Margin imageMargins;
 		private byte alpha = 255;
 		private int gradientFillOffset;
 		private bool stretchHorizontally = true;
@@ -102,7 +102,7 @@ namespace Norterio.Common.UI.Controls
 		/// <summary>
 		/// Setting this always repaints, even when the value does not change.
 		/// </summary>
-		public Norterio.Common.Drawing.Margin ImageMargins
+		public Margin ImageMargins
 		{
 			get { return imageMargins; }
 			set

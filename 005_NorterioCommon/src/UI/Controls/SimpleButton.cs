@@ -10,6 +10,13 @@ namespace Norterio.Common.UI.Controls
     /// </summary>
     public class SimpleButton : ExtendedImageButton
     {
+        public SimpleButton()
+        {
+            // The default key, Color.Transparent, has white's red, green and blue and would drop
+            // a white frame and text; black is what the views behind the buttons show anyway.
+            TransparencyColor = Color.Black;
+        }
+
         protected override void DrawBackground(ImageBasedPaintEventArgs args)
         {
             Rectangle rectangle = args.ClientRectangle;
