@@ -298,7 +298,7 @@ namespace Norterio.SetGame
 			SizeF size = gxBuffer.MeasureString(MessageText, messageFont);
 
 			var drawFormat = new StringFormat { Alignment = StringAlignment.Center };
-			Rectangle rect = e.ClipRectangle;
+			Rectangle rect = ClientRectangle;
 
 			// A message whose unwrapped width fits the form is centred vertically above the
 			// buttons: with buttonsTop 260 and text 20 px high, rect moves down 120. Wider text
@@ -344,15 +344,16 @@ namespace Norterio.SetGame
 			if (txtSize.Height > textRectangle.Height)
 			{
 				showNextPrevButtons = true;
-				gxBuffer.DrawString(CurrentText, messageFont, new SolidBrush(Color.White), textRectangle, drawFormat);
+				gxBuffer.DrawString(CurrentText, messageFont, Brushes.White, textRectangle, drawFormat);
 			}
 			else
 			{
-				gxBuffer.DrawString(CurrentText, messageFont, new SolidBrush(Color.White), rect, drawFormat);
+				gxBuffer.DrawString(CurrentText, messageFont, Brushes.White, rect, drawFormat);
 			}
 
 			PaintAllButton();
 			e.Graphics.DrawImage(offBitmap, 0, 0);
+			drawFormat.Dispose();
 		}
 
 		/// <summary>
@@ -391,6 +392,11 @@ namespace Norterio.SetGame
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				gxBuffer.Dispose();
+				offBitmap.Dispose();
 			}
 			base.Dispose(disposing);
 		}

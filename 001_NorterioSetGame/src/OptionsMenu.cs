@@ -78,6 +78,11 @@ namespace Norterio.SetGame
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                gxBuffer.Dispose();
+                offBitmap.Dispose();
+            }
             base.Dispose(disposing);
         }
 

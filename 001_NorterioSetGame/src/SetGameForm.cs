@@ -96,6 +96,7 @@ namespace Norterio.SetGame
 		/// Transient status text; an empty string means DrawInfo draws nothing in the info strip.
 		/// </summary>
 		string infoMessage = string.Empty;
+		Color infoColor = Color.White;
         /// <summary>
         /// Set when the screen's two sides are too close in length to fit a square grid plus the
         /// panels; it shrinks the grid height and allows more columns in CreateCards.
@@ -535,7 +536,7 @@ namespace Norterio.SetGame
 
 			if (infoMessage.Length > 0)
 			{
-				buffer.DrawString(infoMessage, infoFont, infoBrush, infoRectangle, centerFormat);
+				buffer.DrawString(infoMessage, infoFont, Norterio.Common.Drawing.Caches.Brushes.GetBrush(infoColor), infoRectangle, centerFormat);
 			}
 		}
 
@@ -644,13 +645,13 @@ namespace Norterio.SetGame
 
 		/// <summary>
 		/// Acts only at exactly three cards. On a wrong set the three stay selected, so the player
-		/// must deselect one before picking another.
+		/// must deselect one before picking another. A copy is taken, as the selection is cleared.
 		/// </summary>
 		private void checkSet()
 		{
 			if (selectedSet.Count == 3)
 			{
-				if (GameManager.TryMakeTurn(selectedSet) == TurnResult.Success)
+				if (GameManager.TryMakeTurn(new Set(selectedSet[0], selectedSet[1], selectedSet[2])) == TurnResult.Success)
 				{
                     ShowMessage(ResourceManager.Instance.GetString("right"));
 					GetNewCards();
@@ -687,6 +688,7 @@ namespace Norterio.SetGame
 		private void ShowMessage(string text, Color color)
 		{
 			infoMessage = text;
+			infoColor = color;
 			Invalidate(infoRectangle);
 		}
 

@@ -57,7 +57,7 @@ namespace Norterio.SetGame
 
 			int x = width / 2 - (int)size.Width / 2;
 
-			gx.DrawString(text, font, new SolidBrush(Color.White), x, y);
+			gx.DrawString(text, font, Brushes.White, x, y);
 		}
 
 		public static void PlayClick()

@@ -46,9 +46,10 @@ namespace Norterio.SetGame.Objects
         {
             if (ReferenceEquals(null, obj)) return false;
             if (ReferenceEquals(this, obj)) return true;
-            // The result is true when every card of obj is also in this set, in any order, with
-            // cards compared by value. For example, {A,B,C} against {C,A,B} leaves nothing over.
-            return obj.Except(this).Count() == 0;
+            // The result is true when both sets hold as many cards and every card of obj is also in
+            // this set, in any order, with cards compared by value. For example, {A,B,C} against
+            // {C,A,B} leaves nothing over.
+            return Count == obj.Count && obj.Except(this).Count() == 0;
         }
 
         public override int GetHashCode()
@@ -58,7 +59,8 @@ namespace Norterio.SetGame.Objects
                 int result = 0;
                 foreach (Card card in this)
                 {
-                    result = (result*397) ^ card.GetHashCode();
+                    // Addition ignores the order, as Equals does.
+                    result += card.GetHashCode();
                 }
                 return result;
             }

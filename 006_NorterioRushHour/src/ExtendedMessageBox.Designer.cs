@@ -375,14 +375,14 @@ namespace Norterio.RushHour
             {
                 this.buttonPrev.Visible = true;
                 this.buttonNext.Visible = true;
-                gxOff.DrawString(this.CurrentText, this.messageFont, new SolidBrush(Color.White), this.textRectangle, sf);
+                gxOff.DrawString(this.CurrentText, this.messageFont, Brushes.White, this.textRectangle, sf);
             }
             else
             {
                 this.buttonPrev.Visible = false;
                 this.buttonNext.Visible = false;
 
-                gxOff.DrawString(this.CurrentText, this.messageFont, new SolidBrush(Color.White), textRect, sf);
+                gxOff.DrawString(this.CurrentText, this.messageFont, Brushes.White, textRect, sf);
             }
         }
 

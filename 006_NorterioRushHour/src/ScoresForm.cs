@@ -110,8 +110,9 @@ namespace Norterio.RushHour
         {
             TextHelper.DrawText(ResourceManager.Instance.GetString("menuScoresText"),
                 args.Graphics, offSet, this.titleFont, this.Width);
-            TextHelper.DrawText(infotext, args.Graphics, Height - offSet, 
-                new Font(FontFamily.GenericSansSerif, 7, FontStyle.Italic), this.Width);
+            using (Font infoFont = new Font(FontFamily.GenericSansSerif, 7, FontStyle.Italic))
+                TextHelper.DrawText(infotext, args.Graphics, Height - offSet, 
+                    infoFont, this.Width);
 
             base.DrawForeground(args);
         }

@@ -2,6 +2,7 @@ namespace Norterio.RushHour.Objects
 {
     #region Using Directives
 
+    using System;
     using System.Xml.Serialization;
 
     #endregion
@@ -81,10 +82,9 @@ namespace Norterio.RushHour.Objects
                 // No score for an unsolved puzzle or zero moves, which also avoids a division by
                 // zero.
                 if (!IsCompleted || Moves <= 0) return 0;
-                // ^ is XOR in C# and binds looser than + and *, so this is (BestMoves / Moves *
-                // 10) ^ (Difficulty + 1). The division is integer, so any Moves above BestMoves
-                // gives 0, e.g. 8/10*10 = 0.
-                return BestMoves / Moves * 10 ^ (int)Difficulty + 1;
+                // BestMoves / Moves times 10 to the power Difficulty + 1, e.g. 8 best moves
+                // solved in 10 at Intermediate gives 8 * 100 / 10 = 80.
+                return (int)(BestMoves * Math.Pow(10, (int)Difficulty + 1) / Moves);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Norterio.Common.CustomControls;
 using Norterio.Common.CustomControls.Controls;
+using Norterio.Common.Drawing.Animation;
 using Norterio.Common.UI.Controls;
 using Norterio.Common.UI.Forms;
 using Xunit;
@@ -58,6 +59,8 @@ namespace Norterio.Tests
             Assert.Equal(DialogResult.OK, bottom.ChildResults.Single().DialogResult);
             Assert.True(top.IsDisposed);
             Assert.DoesNotContain(top, host.Controls.Cast<Control>());
+            top.DialogResult = DialogResult.OK;
+            Assert.Contains(bottom, host.Controls.Cast<Control>());
 
             MessageDialog.Show(host, "Done", "OK", (sender, args) => result = args);
             var dialog = host.Controls.OfType<MessageDialog>().Single();
@@ -65,6 +68,28 @@ namespace Norterio.Tests
             Ui.Call(Ui.Get(dialog, "button1"), "OnClick", System.EventArgs.Empty);
             Assert.Equal(DialogResult.OK, result.DialogResult);
             Assert.Equal(2, bottom.ChildResults.Count);
+
+            var twoButtons = new MessageDialog(host) { Button2Visible = true };
+            twoButtons.ShowDialog((sender, args) => result = args);
+            Control ok = (Control)Ui.Get(twoButtons, "button1"), cancel = (Control)Ui.Get(twoButtons, "button2");
+            Assert.True(cancel.Left >= ok.Right);
+            Ui.Call(cancel, "OnClick", System.EventArgs.Empty);
+            Assert.Equal(DialogResult.Cancel, result.DialogResult);
+
+            var slid = new View(host);
+            slid.ShowAnimated(AnimateDirection.Down);
+            Assert.Equal(-slid.Height, slid.Top);
+            for (int i = 0; i < 40 && slid.Top != 0; i++)
+            {
+                System.Threading.Thread.Sleep(25);
+                Application.DoEvents();
+            }
+            Assert.Equal(0, slid.Top);
+            slid.Close();
+            var fromLeft = new View(host);
+            fromLeft.ShowAnimated(AnimateDirection.Left);
+            Assert.Equal(0, fromLeft.Left);
+            fromLeft.Close();
 
             bottom.Dock = DockStyle.None;
             host.SuspendLayout();

@@ -207,7 +207,8 @@ namespace Norterio.Tests
             Assert.True(gm.GetIsLevelSolved("1"));
             Assert.Equal(1, gm.GetSolvedState(card.Difficulty).Solved);
             Assert.Equal(gm.GetPuzzleCardNumbersForDifficulty(card.Difficulty).Count, gm.GetSolvedState(card.Difficulty).Total);
-            Assert.True(gm.GameState.TotalScore > 0);
+            Assert.Equal(10, gm.GameState.TotalScore);
+            Assert.Equal(80, new PuzzleState { IsCompleted = true, BestMoves = 8, Moves = 10, Difficulty = Difficulty.Intermediate }.Score);
             Assert.False(gm.AreAllPuzzlesSolved);
 
             gm.LoadPuzzle("3");

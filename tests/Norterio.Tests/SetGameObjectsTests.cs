@@ -35,6 +35,7 @@ namespace Norterio.Tests
             var set = new Set(simple[0], simple[1], simple[2]);
             Assert.Throws<SetCanContainOnlyThreeElementsException>(() => set.Add(simple[3]));
             Assert.Equal(new Set(simple[2], simple[0], simple[1]), set);
+            Assert.Single(new[] { set, new Set(simple[2], simple[0], simple[1]) }.Distinct());
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace Norterio.Tests
                 TapCard(form, wrong[2]);
                 TapCard(form, right[2]);
                 Assert.Equal(ResourceManager.Instance.GetString("right"), Message(form));
-                Assert.Single(Game.OpenSets);
+                Assert.Equal(right, Game.OpenSets.Single());
                 Assert.True(Game.OpenedCards.Count >= 12);
                 Assert.Equal(Game.OpenedCards.Count, Buttons(form).Length);
                 Assert.DoesNotContain(right[0], Game.OpenedCards);
@@ -200,10 +200,11 @@ namespace Norterio.Tests
                 Ui.TapButton(form, "buttonHelp");
                 Assert.Equal(1, firstLineAfterNext);
 
-                string title = null;
-                Ui.WhenShown<ExtendedMessageBox>(box => { title = box.MessageTitle; Ui.TapButton(box, "buttonOk"); });
+                ExtendedMessageBox about = null;
+                Ui.WhenShown<ExtendedMessageBox>(box => { about = box; Ui.TapButton(box, "buttonOk"); });
                 Ui.TapButton(form, "buttonAbout");
-                Assert.Equal(ResourceManager.Instance.GetString("aboutTitle"), title);
+                Assert.Equal(ResourceManager.Instance.GetString("aboutTitle"), about.MessageTitle);
+                Assert.Throws<System.ArgumentException>(() => ((Bitmap)Ui.Get(about, "offBitmap")).Width);
             }
         }
 

@@ -96,8 +96,8 @@ namespace Norterio.SetGame.Controls
         /// </summary>
         public void Paint(Graphics gx)
         {
-            Pen p = new Pen(Color.Red);
-            Pen p2 = new Pen(Color.BlueViolet);
+            Pen p = Norterio.Common.Drawing.Caches.Pens.GetPen(Color.Red);
+            Pen p2 = Norterio.Common.Drawing.Caches.Pens.GetPen(Color.BlueViolet);
 
             var transparentColor = Norterio.Common.Drawing.DrawingHelper.GetTransparentColor(this.CardBitmap);
             System.Drawing.Imaging.ImageAttributes imageAttributes = new System.Drawing.Imaging.ImageAttributes();
@@ -110,6 +110,7 @@ namespace Norterio.SetGame.Controls
             int bitmapHeight = CardBitmap.Height * (ClientArea.Width - (offset * 2)) / CardBitmap.Width;
             Rectangle destRect = new Rectangle(ClientArea.Left + offset, ClientArea.Top + offset, ClientArea.Width - (offset * 2), bitmapHeight);
             gx.DrawImage(CardBitmap, destRect, srcRect.Left, srcRect.Top, srcRect.Width, srcRect.Height, GraphicsUnit.Pixel, imageAttributes);
+            imageAttributes.Dispose();
 
             // ClientArea.Width - 6 equals destRect.Width + 6, so both frames are the same size;
             // when both apply, the highlight drawn second covers the red one.

@@ -386,7 +386,9 @@ namespace Norterio.RushHour.Controls
             }
 
             // Draw exit
-            graphics.DrawLine(new Pen(Color.Black, 3), rect.Right, BoardRectangle.Top + puzzleCard.ExitPoint.Y * GridStep, rect.Right, BoardRectangle.Top + (puzzleCard.ExitPoint.Y + 1) * GridStep);
+            Pen exitPen = new Pen(Color.Black, 3);
+            graphics.DrawLine(exitPen, rect.Right, BoardRectangle.Top + puzzleCard.ExitPoint.Y * GridStep, rect.Right, BoardRectangle.Top + (puzzleCard.ExitPoint.Y + 1) * GridStep);
+            exitPen.Dispose();
         }
         #endregion
 
@@ -415,12 +417,13 @@ namespace Norterio.RushHour.Controls
         /// <summary>
         /// Runs on the worker thread, and IsDrawingSolution blocks selecting and dragging
         /// meanwhile. The puzzle returns to its start, then each step follows a 500 ms pause, so 10
-        /// steps take about 5.5 seconds.
+        /// steps take about 5.5 seconds. The client areas that painting reads change on the UI
+        /// thread; the moves stay on this one, so the board still ignores the replay's exit.
         /// </summary>
         public void DrawSolutionImpl()
         {
             GameManager.Instance.IsDrawingSolution = true;
-            ResetPuzzle();
+            Invoke(new UpdateStatusDelegate(ResetPuzzle));
             DoUpdate();
 
             Thread.Sleep(500);
@@ -455,7 +458,7 @@ namespace Norterio.RushHour.Controls
             VehicleControl vehicleControl = Vehicles[step.VehicleId];
             Vehicle vehicle = PuzzleCard.Vehicles[step.VehicleId];
             vehicle.MoveTo(step.CalculateDestination(vehicle.CurrentLocation));
-            vehicleControl.ClientArea = GetVehicleClientArea(vehicleControl.Vehicle);
+            Invoke(new UpdateStatusDelegate(() => vehicleControl.ClientArea = GetVehicleClientArea(vehicleControl.Vehicle)));
         }
         
         #region CalculateDifference

@@ -250,7 +250,7 @@ namespace Norterio.RushHour.Controls
             // when both flags are set only the blue-violet one shows. Both borders are inset by
             // one pixel so they stay inside ClientArea.
             Pen pen = Pens.GetPen(Color.Red);
-            Pen pen2 = new Pen(Color.BlueViolet);
+            Pen pen2 = Pens.GetPen(Color.BlueViolet);
 
             // картинка для перестановки прозрачных пикселей в фотографии
             ImageAttributes imgAttrib = new ImageAttributes();
@@ -268,6 +268,7 @@ namespace Norterio.RushHour.Controls
             Rectangle destRect = new Rectangle(ClientArea.Left + offsetw, ClientArea.Top + offseth, ClientArea.Width - 2 * offsetw, height);
             // Вырезаем фотографию происходит изменение размера
             graphics.DrawImage(VehicleBitmap, destRect, rect.Left, rect.Top, rect.Width, rect.Height, GraphicsUnit.Pixel, imgAttrib);
+            imgAttrib.Dispose();
             if (Selected)
             {
                 graphics.DrawRectangle(pen, ClientArea.Left + 1, ClientArea.Top + 1, ClientArea.Width - 2, ClientArea.Height - 2);

@@ -7,7 +7,7 @@ namespace Norterio.Common.CustomControls.Controls
 {
     /// <summary>
     /// Paint data that draws into its own image; the image and its Graphics are created on first
-    /// use and freed by Dispose.
+    /// use and freed by Dispose, with the attributes.
     /// </summary>
     public class ImageBasedPaintEventArgs : IDisposable
     {
@@ -100,6 +100,8 @@ namespace Norterio.Common.CustomControls.Controls
                 this.image.Dispose();
                 this.image = null;
             }
+
+            this.attributes.Dispose();
         }
     }
 }

@@ -244,6 +244,8 @@ namespace Norterio.Common.UI.Controls
 
 				//Draw double-buffered image
 				e.Graphics.DrawImage(bmp, 0, 0);
+				graphics.Dispose();
+				attributes.Dispose();
 			}
 		}
 

@@ -73,7 +73,14 @@ namespace Norterio.Common.UI.Controls
         public ExtendedListControlTheme Theme
         {
             get { return theme; }
-            set { theme = value; }
+            set
+            {
+                // The control listens to the theme it paints with, and to no other.
+                if (theme != null)
+                    theme.PropertyChanged -= Theme_PropertyChanged;
+                theme = value;
+                theme.PropertyChanged += Theme_PropertyChanged;
+            }
         }
         private ExtendedListControlTheme theme;
         #endregion
@@ -117,7 +124,6 @@ namespace Norterio.Common.UI.Controls
             Theme = new ExtendedListControlTheme();
 
             items.CollectionChanged += items_CollectionChanged;
-            Theme.PropertyChanged += Theme_PropertyChanged;
         }
 
         #region Public Properties
@@ -628,9 +634,9 @@ namespace Norterio.Common.UI.Controls
         {
             base.OnGotFocus(e);
 
-            if (SelectedItem == null)
+            if (SelectedItem == null && items.Count > 0)
             {
-                SelectNextItem();
+                SelectedItem = items[0];
             }
 
             ExtendedRefresh();

@@ -154,6 +154,7 @@ namespace Norterio.Common.UI.Forms
 					e.Graphics.DrawAlpha(bmp, Alpha, 0, 0);
 
 				graphics.Dispose();
+				attributes.Dispose();
 			}
 		}
 

@@ -62,11 +62,16 @@ namespace Norterio.Common.UI.Forms
 		}
         
 		/// <summary>
-		/// Always removes the top of the stack, whatever the sender is, so only the topmost view
-		/// should close.
+		/// Removes the sender from the stack, with any views above it; a second close of a view
+		/// that is no longer on the stack is ignored.
 		/// </summary>
 		private void hostedControl_Closed(HostedControl sender, HostedControlClosedEventArgs args)
 		{
+			if (!this.hostedControls.Contains(sender))
+				return;
+			while (this.hostedControls.Peek() != sender)
+				this.hostedControls.Pop().Dispose();
+
 			this.Controls.Remove(this.hostedControls.Peek());
 			this.hostedControls.Pop();
 			

@@ -92,7 +92,7 @@ namespace Norterio.Common.UI.Forms
 		{
 			this.host.ShowHostedControl(this, callback);
 			
-			// Anchor is cleared so layout does not snap the view back while it slides.
+			// Setting Anchor also clears Dock, so layout does not snap the view back while it slides.
 			this.Anchor = AnchorStyles.None;
 			this.Visible = false;
 
@@ -105,15 +105,18 @@ namespace Norterio.Common.UI.Forms
 			this.Height = startBounds.Height;
 			this.Visible = true;
 
-			// Only Up and Down move the view; Left and Right just set the starting place and leave
-			// it there.
+			// Up and Down slide the view to the top; Left and Right put it in place at once.
 			switch (animateDirection)
 			{
 				case AnimateDirection.Up:
 					this.AnimateTop(height - this.Bounds.Height, Animation.DefaultDuration, false);
 					break;
 				case AnimateDirection.Down:
-					this.AnimateTop(this.Bounds.Height, Animation.DefaultDuration, false);
+					this.AnimateTop(0, Animation.DefaultDuration, false);
+					break;
+				case AnimateDirection.Left:
+				case AnimateDirection.Right:
+					this.Left = 0;
 					break;
 			}
 

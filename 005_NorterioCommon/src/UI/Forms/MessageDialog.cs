@@ -49,6 +49,7 @@ namespace Norterio.Common.UI.Forms
                 if (controlsInitialized)
                 {
                     button2.Visible = value;
+                    LayoutButtons();
                 }
             }
         }
@@ -89,6 +90,7 @@ namespace Norterio.Common.UI.Forms
             button2.Width = SizeHelper.GetSimpleButtonWidth(this.host);
             button2.Height = SizeHelper.GetSimpleButtonHeight(this.host);
             button2.ForeColor = Color.White;
+            button2.Click += new EventHandler(cancelButton_Click);
             // Reads the stored flag, so a Button2Visible set before initialization still takes
             // effect.
             button2.Visible = Button2Visible;
@@ -107,10 +109,15 @@ namespace Norterio.Common.UI.Forms
         {
             DialogResult = DialogResult.OK;
         }
+
+        void cancelButton_Click(object sender, EventArgs e)
+        {
+            DialogResult = DialogResult.Cancel;
+        }
         /// <summary>
         /// Spaces visible buttons at equal fractions of the width, both 10 pixels above the bottom
         /// edge. Example: Width 240 with two visible buttons 60 wide gives button1 at x = 240/3 -
-        /// 30 = 50 and button2 at x = 100.
+        /// 30 = 50 and button2 at x = 2 * 240/3 - 30 = 130.
         /// </summary>
         void LayoutButtons()
         {
@@ -122,7 +129,7 @@ namespace Norterio.Common.UI.Forms
                 numVisibleButtons++;
 
             button1.Location = new Point((int)((this.Width) / (numVisibleButtons + 1) - button1.Width / 2), this.Height - button1.Height - 10);
-            button2.Location = new Point((int)(((this.Width) / (numVisibleButtons + 1) - button1.Width / 2)) * 2, this.Height - button2.Height - 10);
+            button2.Location = new Point((int)((this.Width) * 2 / (numVisibleButtons + 1) - button2.Width / 2), this.Height - button2.Height - 10);
         }
 
         /// <summary>
@@ -200,6 +207,7 @@ namespace Norterio.Common.UI.Forms
                 Brush brush = Norterio.Common.Drawing.Caches.Brushes.GetBrush(ForeColor);
                 StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
                 graphics.DrawString(text, Font, brush, (RectangleF)rectangle, format);
+                format.Dispose();
             }
         }
 

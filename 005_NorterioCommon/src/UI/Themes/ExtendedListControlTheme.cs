@@ -40,9 +40,7 @@ namespace Norterio.Common.UI.Themes
 					return;
 
 				this.focusedItemRectangleColor = value;
-				// The event names the private field, not the property, so binding that matches on
-				// property names will not see the change.
-				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("focusedItemRectangleColor"));
+				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("FocusedItemRectangleColor"));
 			}
 		}
 	    
@@ -58,7 +56,7 @@ namespace Norterio.Common.UI.Themes
 					return;
 
 				this.scrollBarColor = value;
-				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("scrollBarColor"));
+				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("ScrollBarColor"));
 			}
 		}
 
@@ -79,7 +77,7 @@ namespace Norterio.Common.UI.Themes
 					this.backgroundImage.Dispose();
 
 				this.backgroundImage = value;
-				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("backgroundImage"));
+				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("BackgroundImage"));
 			}
 		}
 
@@ -91,13 +89,12 @@ namespace Norterio.Common.UI.Themes
 				if (value == scrollThumbPattern)
 					return;
 
-				// The old texture is disposed when replaced, and the event names the field
-				// scrollThumbPattern.
+				// The old texture is disposed when replaced.
 				if (this.scrollThumbPattern != null)
 					this.scrollThumbPattern.Dispose();
 
 				this.scrollThumbPattern = value;
-				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("scrollThumbPattern"));
+				InvokePropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("ScrollTextureImage"));
 			}
 		}
 
