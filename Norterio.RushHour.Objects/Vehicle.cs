@@ -136,10 +136,10 @@ namespace Norterio.RushHour.Objects
         /// We use this function to pre-check the swim path of a vehicle
         /// and determine whether a move is valid or not
         /// </summary>
-        public Rectangle GetVehicleRectangleFromStartPoint(Point startoint)
+        public Rectangle GetVehicleRectangleFromStartPoint(Point startPoint)
         {
-            return new Rectangle(startoint.X ,
-                                 startoint.Y,
+            return new Rectangle(startPoint.X ,
+                                 startPoint.Y,
                                  VehicleOrientation == VehicleOrientation.Vertical ? 0 : Length - 1,
                                  VehicleOrientation == VehicleOrientation.Horizontal ? 0 : Length - 1);
 

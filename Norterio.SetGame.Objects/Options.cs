@@ -71,15 +71,15 @@ namespace Norterio.SetGame.Objects
             using (var fs = new FileStream(fileName, FileMode.Open))
             using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
             {
-                var gm = (Options)serializer.Deserialize(reader);
-                SelectedLanguage = gm.SelectedLanguage;
-                EnableSounds = gm.EnableSounds;
+                var loadedOptions = (Options)serializer.Deserialize(reader);
+                SelectedLanguage = loadedOptions.SelectedLanguage;
+                EnableSounds = loadedOptions.EnableSounds;
                 // An empty or missing background in the file keeps the current one instead of
                 // clearing it.
-                BackGround = string.IsNullOrEmpty(gm.BackGround) ? BackGround : gm.BackGround;
+                BackGround = string.IsNullOrEmpty(loadedOptions.BackGround) ? BackGround : loadedOptions.BackGround;
                 // If the loaded mode differs from the current one, this raises ModeChanged, and
                 // GameManager starts a new game.
-                SimpleMode = gm.SimpleMode;
+                SimpleMode = loadedOptions.SimpleMode;
             }
         }
 

@@ -81,7 +81,7 @@ namespace Norterio.SetGame
 		readonly ImageButton buttonAbout;
 		readonly ImageButton buttonExit;
 		readonly ImageButton buttonHint;
-		readonly ImageButton buttonNewWord;
+		readonly ImageButton buttonNewGame;
 		readonly ImageButton buttonSettings;
 		readonly ImageButton buttonAddCards;
         readonly ImageButton buttonHelp;
@@ -196,8 +196,8 @@ namespace Norterio.SetGame
 
             // Positions 0 to 6 lay the seven buttons left to right at 10 + position*(btnWidth+5);
             // with btnWidth 24 the last one starts at x=184.
-            buttonNewWord = CreateButton(btnWidth, top, ".bmp.new.bmp", ".bmp.new_pressed.bmp", 0);
-            buttonNewWord.BeforeClick += new EventHandler(button_BeforeClick);
+            buttonNewGame = CreateButton(btnWidth, top, ".bmp.new.bmp", ".bmp.new_pressed.bmp", 0);
+            buttonNewGame.BeforeClick += new EventHandler(button_BeforeClick);
 
             buttonHint = CreateButton(btnWidth, top, ".bmp.hint.bmp", ".bmp.hint_pressed.bmp", 1);
             buttonHint.BeforeClick += new EventHandler(button_BeforeClick);
@@ -221,7 +221,7 @@ namespace Norterio.SetGame
 
             buttonExit.Click += new EventHandler(buttonExit_Click);
 
-            buttonNewWord.Click += new EventHandler(buttonNewWord_Click);
+            buttonNewGame.Click += new EventHandler(buttonNewGame_Click);
 
             buttonSettings.Click += new EventHandler(buttonSettings_Click);
 
@@ -326,7 +326,7 @@ namespace Norterio.SetGame
 			ChangeSettings();
 		}
 
-		void buttonNewWord_Click(object sender, EventArgs e)
+		void buttonNewGame_Click(object sender, EventArgs e)
 		{
 			NewGame();
 			Invalidate();
@@ -501,7 +501,7 @@ namespace Norterio.SetGame
 			buttonAbout.Paint(buffer);
 			buttonExit.Paint(buffer);
 			buttonHint.Paint(buffer);
-			buttonNewWord.Paint(buffer);
+			buttonNewGame.Paint(buffer);
 			buttonSettings.Paint(buffer);
 			buttonAddCards.Paint(buffer);
             buttonHelp.Paint(buffer);
@@ -560,25 +560,25 @@ namespace Norterio.SetGame
 				return;
 
 			bool isPortrait = Width <= Height;
-            int quadrosInLine;
+            int cardsInLine;
             if (isPortrait)
             {
                 // Portrait uses 3 columns below 15 cards (4 when isSquare). From 15 cards on it
                 // uses 4, or 5 when isSquare and at least 18 cards. Landscape uses 4, then 5, or 6
                 // when isSquare and at least 21.
-                quadrosInLine = GameManager.OpenedCards.Count >= 15 ? (isSquare && GameManager.OpenedCards.Count >= 18 ? 5 : 4) : isSquare ? 4 : 3;
+                cardsInLine = GameManager.OpenedCards.Count >= 15 ? (isSquare && GameManager.OpenedCards.Count >= 18 ? 5 : 4) : isSquare ? 4 : 3;
             }
             else
             {
-                quadrosInLine = GameManager.OpenedCards.Count >= 15 ? (isSquare && GameManager.OpenedCards.Count >= 21? 6 : 5) : 4;
+                cardsInLine = GameManager.OpenedCards.Count >= 15 ? (isSquare && GameManager.OpenedCards.Count >= 21? 6 : 5) : 4;
             }
 
 			// Rows are the card count divided by columns, rounded up; 12 cards in 3 columns give 4
 			// rows, so each cell of a 230x230 grid is 76x57.
-			int quadrosInColumn = GameManager.OpenedCards.Count / quadrosInLine + (GameManager.OpenedCards.Count % quadrosInLine == 0 ? 0 : 1);
+			int cardsInColumn = GameManager.OpenedCards.Count / cardsInLine + (GameManager.OpenedCards.Count % cardsInLine == 0 ? 0 : 1);
 
-			int width = gameRectangle.Width / quadrosInLine;
-			int height = gameRectangle.Height / quadrosInColumn;
+			int width = gameRectangle.Width / cardsInLine;
+			int height = gameRectangle.Height / cardsInColumn;
 
 			int row = 0;
 			int col = 0;
@@ -595,7 +595,7 @@ namespace Norterio.SetGame
                 cardButtons.Add(cardButton);
 
 				// Cells fill left to right and wrap to the next row after the last column.
-				if (col < quadrosInLine - 1)
+				if (col < cardsInLine - 1)
 				{
 					col++;
 				}

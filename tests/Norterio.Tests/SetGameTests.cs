@@ -137,7 +137,7 @@ namespace Norterio.Tests
                 Assert.Equal(21, Game.OpenedCards.Count);
                 Assert.Equal(ResourceManager.Instance.GetString("noMoreCardsCanBeAdded"), Message(form));
 
-                Ui.TapButton(form, "buttonNewWord");
+                Ui.TapButton(form, "buttonNewGame");
                 Assert.Equal(12, Buttons(form).Length);
                 Assert.Equal(69, Game.CurrentCards.Count);
             }
