@@ -80,7 +80,7 @@ namespace Norterio.RushHour
             // The 30 px margin comes off first, then the width is cut down to a multiple of 6 so
             // it divides into six equal cells. For example, MinLen 238 gives 208, then 34 * 6 =
             // 204.
-            int gameWidth = (MinLen - 30) / 6 * 6; 
+            int gameWidth = (MinLen - 30) / PuzzleCard.Dimension * PuzzleCard.Dimension; 
             gameRectangle = new Rectangle((this.Width - gameWidth) / 2, offsetBoard + scorePanelHeight, gameWidth, gameWidth);
             scoreRectangle = new RectangleF(0, 0, this.Width, this.scorePanelHeight);
             // The info line sits one score panel high, directly above the button panel with 10 px

@@ -115,7 +115,7 @@ namespace Norterio.RushHour.Controls
         {
             get
             {
-                return BoardRectangle.Width / 6;
+                return BoardRectangle.Width / PuzzleCard.Dimension;
             }
         }
 
@@ -378,7 +378,7 @@ namespace Norterio.RushHour.Controls
             graphics.DrawRoundedRectangle(Color.Red, BackColor, rect, new Size(offset, offset));
 
             // Draw horizontal and vertical lines
-            for (int i = 0; i <= 6; i++)
+            for (int i = 0; i <= PuzzleCard.Dimension; i++)
             {
                 // Seven lines per axis bound the six cells.
                 graphics.DrawLine(pen, BoardRectangle.Left, BoardRectangle.Top + i * GridStep, BoardRectangle.Right, BoardRectangle.Top + i * GridStep);
