@@ -53,8 +53,8 @@ namespace Norterio.Common.Drawing
                 }
             }
 
-            int width = (int)((double)bitmapBackImage.Width * scaleFactor);
-            int height = (int)((double)bitmapBackImage.Height * scaleFactor);
+            int width = (int)(bitmapBackImage.Width * scaleFactor);
+            int height = (int)(bitmapBackImage.Height * scaleFactor);
 
             return new Size(width, height);
         }
@@ -95,8 +95,8 @@ namespace Norterio.Common.Drawing
             }
 
             // The int casts truncate, so a fractional pixel is dropped, not rounded.
-            int width = (int)((double)bitmap.Width * scaleFactor);
-            int height = (int)((double)bitmap.Height * scaleFactor);
+            int width = (int)(bitmap.Width * scaleFactor);
+            int height = (int)(bitmap.Height * scaleFactor);
 
             return new Size(width, height);
         }

@@ -79,7 +79,7 @@ namespace Norterio.SetGame.Objects
             using (var fs = new FileStream(fileName, FileMode.Open))
             using (var reader = XmlReader.Create(fs, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
             {
-                var gm = (GameManager)(serializer.Deserialize(reader));
+                var gm = (GameManager)serializer.Deserialize(reader);
                 // Only these three values are taken from the file. AllCards and Options stay as
                 // they were, and CardsChanged is not raised here.
                 CurrentCards = gm.CurrentCards;

@@ -197,7 +197,7 @@ namespace Norterio.Common.UI.Controls
 		protected virtual void DrawBackground(ImageBasedPaintEventArgs args)
 		{
             if (GradientFill)
-                DrawingHelper.PaintGradientBackground(this.BackColor, args.Graphics, args.ClientRectangle, (int)Alpha, GradientFillOffset);
+                DrawingHelper.PaintGradientBackground(this.BackColor, args.Graphics, args.ClientRectangle, Alpha, GradientFillOffset);
 		}
 
 		protected virtual void Initialize()

@@ -173,8 +173,8 @@ namespace Norterio.Common.UI.Controls
                     return;
                 }
 
-                int x = offset.X - (value).X,
-                    y = offset.Y - (value).Y;
+                int x = offset.X - value.X,
+                    y = offset.Y - value.Y;
 
                 OnScrolling(x, y);
                 MoveItems(x, y);
@@ -553,11 +553,10 @@ namespace Norterio.Common.UI.Controls
 
             {
                 {
-                    Point o;
-                    Point off = Offset;
+                    Point delta;
 
                     // Reapplies the existing scroll to the freshly laid-out items.
-                    if (!off.IsEmpty)
+                    if (!Offset.IsEmpty)
                     {
                         MoveItems(-Offset.X, -Offset.Y);
                     }
@@ -566,39 +565,39 @@ namespace Norterio.Common.UI.Controls
                     if (SelectedItem != null)
                     {
                         // Get the delta X and Y.
-                        o = Point.Empty;
+                        delta = Point.Empty;
 
                         // If SelectedItem left is greater than client rectangle.
                         if (ClientRectangle.Left > SelectedItem.ClientRectangle.Left)
                         {
-                            o.X = ClientRectangle.Left - SelectedItem.ClientRectangle.Left;
+                            delta.X = ClientRectangle.Left - SelectedItem.ClientRectangle.Left;
                         }
                         else if (ClientRectangle.Right < SelectedItem.ClientRectangle.Right)
                         {
-                            o.X = ClientRectangle.Right - SelectedItem.ClientRectangle.Right;
+                            delta.X = ClientRectangle.Right - SelectedItem.ClientRectangle.Right;
                         }
 
                         // If SelectedItem top is greater than client rectangle.
                         if (ClientRectangle.Top > SelectedItem.ClientRectangle.Top)
                         {
-                            o.Y = ClientRectangle.Top - SelectedItem.ClientRectangle.Top;
+                            delta.Y = ClientRectangle.Top - SelectedItem.ClientRectangle.Top;
                         }
                         else if (ClientRectangle.Bottom < SelectedItem.ClientRectangle.Bottom)
                         {
-                            o.Y = ClientRectangle.Bottom - SelectedItem.ClientRectangle.Bottom;
+                            delta.Y = ClientRectangle.Bottom - SelectedItem.ClientRectangle.Bottom;
                         }
 
                         // If the scroll is needed, perform the scroll.
-                        if (!o.IsEmpty)
+                        if (!delta.IsEmpty)
                         {
                             // Trigger the scrolling event.
-                            OnScrolling(o.X, o.Y);
+                            OnScrolling(delta.X, delta.Y);
 
                             // Move the items.
-                            MoveItems(o.X, o.Y);
+                            MoveItems(delta.X, delta.Y);
 
                             // Update the offset.
-                            offset = new Point(offset.X - o.X, offset.Y - o.Y);
+                            offset = new Point(offset.X - delta.X, offset.Y - delta.Y);
                         }
                     }
                 }
@@ -1298,22 +1297,22 @@ namespace Norterio.Common.UI.Controls
             {
                 // UInt16.MaxValue marks that no candidate has been found yet. While it is still
                 // there, the target is left unsnapped.
-                Point instance = new Point(UInt16.MaxValue, UInt16.MaxValue);
+                Point nearest = new Point(UInt16.MaxValue, UInt16.MaxValue);
 
                 foreach (var item in Items)
                 {
-                    Point point = new Point(this.targetOffset.X - (item.ClientRectangle.X + Offset.X), this.targetOffset.Y - (item.ClientRectangle.Y + Offset.Y));
+                    Point distance = new Point(this.targetOffset.X - (item.ClientRectangle.X + Offset.X), this.targetOffset.Y - (item.ClientRectangle.Y + Offset.Y));
 
-                    if (Math.Abs(point.X) <= Math.Abs(instance.X) && Math.Abs(point.Y) <= Math.Abs(instance.Y))
+                    if (Math.Abs(distance.X) <= Math.Abs(nearest.X) && Math.Abs(distance.Y) <= Math.Abs(nearest.Y))
                     {
-                        instance = point;
+                        nearest = distance;
                     }
                 }
 
-                if (instance.X != UInt16.MaxValue)
+                if (nearest.X != UInt16.MaxValue)
                 {
-                    this.targetOffset.X -= instance.X;
-                    this.targetOffset.Y -= instance.Y;
+                    this.targetOffset.X -= nearest.X;
+                    this.targetOffset.Y -= nearest.Y;
                 }
             }
         }

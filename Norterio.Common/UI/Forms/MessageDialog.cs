@@ -128,8 +128,8 @@ namespace Norterio.Common.UI.Forms
             if (button2.Visible)
                 numVisibleButtons++;
 
-            button1.Location = new Point((int)((this.Width) / (numVisibleButtons + 1) - button1.Width / 2), this.Height - button1.Height - 10);
-            button2.Location = new Point((int)((this.Width) * 2 / (numVisibleButtons + 1) - button2.Width / 2), this.Height - button2.Height - 10);
+            button1.Location = new Point(this.Width / (numVisibleButtons + 1) - button1.Width / 2, this.Height - button1.Height - 10);
+            button2.Location = new Point(this.Width * 2 / (numVisibleButtons + 1) - button2.Width / 2, this.Height - button2.Height - 10);
         }
 
         /// <summary>
