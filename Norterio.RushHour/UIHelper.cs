@@ -86,7 +86,7 @@ namespace Norterio.RushHour
 
         public static SimpleButton CreateButton(string text, ContainerControl owner, int width, int height, int top, Point location)
         {
-            SimpleButton vksButton = new SimpleButton()
+            SimpleButton button = new SimpleButton()
             {
                 Location = location,
                 Width = width,
@@ -96,8 +96,8 @@ namespace Norterio.RushHour
                 ForeColor = System.Drawing.Color.White
             };
 
-            owner.Controls.Add(vksButton);
-            return vksButton;
+            owner.Controls.Add(button);
+            return button;
         }
 
         public static string SettingsFileName
