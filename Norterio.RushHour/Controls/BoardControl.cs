@@ -289,15 +289,15 @@ namespace Norterio.RushHour.Controls
             // Cells moved since the grab are added to the vehicle's location. Example: grabbed in
             // (2,1), pointer now in (4,1) and vehicle at (1,1) gives target (3,1).
             Point cellDiff = CalculateDifference(vehicleSender.PreviousSelectCell, currentCell);
-            Point moveToPoint = new Point(vehicleSender.Vehicle.CurrentLocation.X + cellDiff.X, vehicleSender.Vehicle.CurrentLocation.Y + cellDiff.Y);
-            if (!puzzleCard.CheckMove(vehicleSender.Vehicle, moveToPoint))
+            Point moveToCell = new Point(vehicleSender.Vehicle.CurrentLocation.X + cellDiff.X, vehicleSender.Vehicle.CurrentLocation.Y + cellDiff.Y);
+            if (!puzzleCard.CheckMove(vehicleSender.Vehicle, moveToCell))
             {
                 // The card rejected the target cell, so the vehicle stays where it is.
                 e.CancelSelect = true;
                 return;
             }
 
-            MoveVehicleControl(e.Point, vehicleSender, cellDiff, moveToPoint);
+            MoveVehicleControl(e.Point, vehicleSender, cellDiff, moveToCell);
         }
 
         /// <summary>

@@ -242,9 +242,9 @@ namespace Norterio.RushHour.Controls
         public void Paint(Graphics graphics) 
         {
             // отступ по ширине 
-            int offsetw = Vehicle.VehicleOrientation == VehicleOrientation.Horizontal ? Vehicle.Length * 2 : 2;
+            int offsetw = Vehicle.VehicleOrientation == VehicleOrientation.Horizontal ? Vehicle.Length * 2 : offset;
             // отступ по высоте
-            int offseth = Vehicle.VehicleOrientation == VehicleOrientation.Vertical ? Vehicle.Length * 2 : 2;
+            int offseth = Vehicle.VehicleOrientation == VehicleOrientation.Vertical ? Vehicle.Length * 2 : offset;
 
             // The highlight border is drawn after the selection border on the same rectangle, so
             // when both flags are set only the blue-violet one shows. Both borders are inset by
