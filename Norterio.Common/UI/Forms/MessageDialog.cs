@@ -204,10 +204,7 @@ namespace Norterio.Common.UI.Forms
             // Skips drawing when the client area is empty.
             if (rectangle.Height > 0 && rectangle.Width > 0)
             {
-                Brush brush = Norterio.Common.Drawing.Caches.Brushes.GetBrush(ForeColor);
-                StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-                graphics.DrawString(text, Font, brush, (RectangleF)rectangle, format);
-                format.Dispose();
+                DrawingHelper.DrawCenteredText(ForeColor, text, Font, rectangle, graphics);
             }
         }
 
